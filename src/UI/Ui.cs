@@ -61,14 +61,14 @@ public static class Ui
     /// <summary>
     /// A width or height of zero or less becomes NaN, which lets the block size itself to its text.
     /// </summary>
-    public static TextBlock Label(Canvas canvas, string text, double x, double y, double size = 14, bool bold = false, Brush? brush = null, double width = 0, double height = 0)
+    public static TextBlock Label(Canvas canvas, string text, double x, double y, double size = 14, bool bold = false, Brush? color = null, double width = 0, double height = 0)
     {
         var tb = new TextBlock
         {
             Text = text,
             FontSize = size,
             FontWeight = bold ? FontWeights.Bold : FontWeights.Normal,
-            Foreground = brush ?? TextBrush,
+            Foreground = color ?? TextBrush,
             TextWrapping = TextWrapping.Wrap,
             Width = width > 0 ? width : double.NaN,
             Height = height > 0 ? height : double.NaN,
@@ -101,13 +101,17 @@ public static class Ui
     }
 
     public static Button Button(Canvas canvas, string text, double x, double y, double w, double h,
-        RoutedEventHandler onClick, bool primary = false, bool danger = false, bool flat = false)
+        RoutedEventHandler onClick, bool isPrimary = false, bool danger = false, bool flat = false,
+        bool accent = false, bool secondary = false)
     {
+        // Accent buttons are a page's main add action and secondary ones kill, clear or delete.
+        isPrimary |= accent;
+        danger |= secondary;
         // Style is picked with flat taking precedence, but colours with primary first, so flat
         // plus primary gets the flat style with primary colours.
         var style = flat
             ? FindStyle("MaterialDesignFlatButton", "MaterialDesignToolButton")
-            : primary
+            : isPrimary
                 ? FindStyle("MaterialDesignRaisedButton", "MaterialDesignFilledButton", "MaterialDesignOutlinedButton")
                 : FindStyle("MaterialDesignOutlinedButton", "MaterialDesignFlatButton");
         var btn = new Button
@@ -121,7 +125,7 @@ public static class Ui
         };
         // Applied after the style so the rounded corners hold whichever style was found.
         ButtonAssist.SetCornerRadius(btn, new CornerRadius(16));
-        if (primary)
+        if (isPrimary)
         {
             btn.Background = new SolidColorBrush(Color.FromRgb(0x61, 0x4B, 0x56));
             btn.Foreground = Brushes.White;
@@ -166,7 +170,7 @@ public static class Ui
     }
 
     public static ComboBox Combo(Canvas canvas, double x, double y, double w, double h,
-        IEnumerable<object>? items = null, string? hint = null, int selected = 0)
+        IEnumerable<object>? items = null, string? hint = null, int selected = 0, string? editableHint = null)
     {
         var combo = new ComboBox
         {
@@ -176,6 +180,7 @@ public static class Ui
             Style = FindStyle("MaterialDesignFloatingHintComboBox", "MaterialDesignOutlinedComboBox"),
         };
         if (!string.IsNullOrEmpty(hint)) HintAssist.SetHint(combo, hint);
+        if (editableHint != null) { HintAssist.SetHint(combo, editableHint); combo.IsEditable = true; }
         if (items != null) foreach (var it in items) combo.Items.Add(it);
         // An out-of-range or negative index leaves nothing selected rather than throwing.
         if (combo.Items.Count > 0 && selected >= 0 && selected < combo.Items.Count) combo.SelectedIndex = selected;

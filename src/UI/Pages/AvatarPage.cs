@@ -27,7 +27,7 @@ public sealed class AvatarPage : UserControl
             if (picker.SelectedItem is string s) { _avatar = s.Split(' ')[0]; _id.Text = _avatar; }
         };
         _id = Ui.Field(page, 890, 55, 90, 28, "ID", "");
-        Ui.Button(page, "删除", 1214, 52, 70, 32, (_, _) => { }, danger: true);
+        Ui.Button(page, "删除", 1214, 52, 70, 32, (_, _) => Send($"avatar del {_avatar}"), danger: true);
         Ui.Button(page, "添加", 1304, 52, 70, 32, (_, _) => Send($"avatar add {_avatar}"), accent: true);
 
         // 技能

@@ -17,6 +17,14 @@ public sealed class StartPage : UserControl
         {
             Ui.Label(root, icon, 109, y - 6, 14);
             var path = Ui.Field(root, 179, y, 470, 30, "双击输入框以选择文件", ctx.Config.Get("快捷启动", key, ""));
+            path.MouseDoubleClick += (_, _) =>
+            {
+                var dialog = new Microsoft.Win32.OpenFileDialog();
+                if (dialog.ShowDialog() != true) return;
+                path.Text = dialog.FileName;
+                ctx.Config.Set("快捷启动", key, dialog.FileName);
+                ctx.Config.Save();
+            };
             // Each iteration captures its own field, so each button launches that field's text as
             // it is at click time.
             Ui.Button(root, "启动", 1304, y, 70, 32, (_, _) => Launch(ctx, path.Text));
