@@ -29,8 +29,9 @@ public sealed class MySqlServiceTests
             insert.ExecuteNonQuery();
         }
         var db = new MySqlService(Config("true"));
-        Assert.Contains("10001", db.PlayerUids());
-        Assert.Contains("10002", db.PlayerUids());
+        var uids = db.PlayerUids();
+        Assert.Contains("10001", uids);
+        Assert.Contains("10002", uids);
 
         db.Connect(db.ConfigDb);
         db.DeleteActivity("900001");
