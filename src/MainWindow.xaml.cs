@@ -125,6 +125,8 @@ public partial class MainWindow : Window
     // ------------------------------------------------------------------
     public void Log(string message)
     {
+        // Background work logs too, and only the UI thread may touch _log and the log page.
+        if (!Dispatcher.CheckAccess()) { Dispatcher.Invoke(() => Log(message)); return; }
         AddLog(message);
         // Forwarded only if the log page has been built; before BuildPages messages reach _log
         // alone.

@@ -170,7 +170,7 @@ public static class Ui
     }
 
     public static ComboBox Combo(Canvas canvas, double x, double y, double w, double h,
-        IEnumerable<object>? items = null, string? hint = null, int selected = 0, string? editableHint = null)
+        IEnumerable<object>? items = null, string? hint = null, int selected = 0)
     {
         var combo = new ComboBox
         {
@@ -180,7 +180,6 @@ public static class Ui
             Style = FindStyle("MaterialDesignFloatingHintComboBox", "MaterialDesignOutlinedComboBox"),
         };
         if (!string.IsNullOrEmpty(hint)) HintAssist.SetHint(combo, hint);
-        if (editableHint != null) { HintAssist.SetHint(combo, editableHint); combo.IsEditable = true; }
         if (items != null) foreach (var it in items) combo.Items.Add(it);
         // An out-of-range or negative index leaves nothing selected rather than throwing.
         if (combo.Items.Count > 0 && selected >= 0 && selected < combo.Items.Count) combo.SelectedIndex = selected;

@@ -9,6 +9,7 @@ public sealed class AvatarPage : UserControl
     readonly PageContext _ctx;
     readonly TextBox _id;
     string _avatar = "";
+    string _skill = "all";
 
     public AvatarPage(PageContext ctx)
     {
@@ -20,28 +21,32 @@ public sealed class AvatarPage : UserControl
         Ui.Label(page, "👤", 96, 128, 20, color: new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(128, 185, 238)));
         Ui.Label(page, "角色", 99, 156, 20, bold: true);
 
-        var picker = Ui.Combo(page, 514, 55, 360, 32, ctx.Data.Avatar.Search("", 300).Select(e => (object)e.Label), editableHint: "角色ID");
+        // Nothing is preselected, so what the picker shows always matches _avatar.
+        var picker = Ui.Combo(page, 514, 55, 360, 32, ctx.Data.Avatar.Search("", 300).Select(e => (object)e.Label), hint: "角色ID", selected: -1);
         picker.SelectionChanged += (_, _) =>
         {
             // The ID is the label's first space-separated token.
             if (picker.SelectedItem is string s) { _avatar = s.Split(' ')[0]; _id.Text = _avatar; }
         };
         _id = Ui.Field(page, 890, 55, 90, 28, "ID", "");
+        // The picker fills this box, and an ID typed into it is used the same way.
+        _id.TextChanged += (_, _) => _avatar = _id.Text.Trim();
         Ui.Button(page, "删除", 1214, 52, 70, 32, (_, _) => Send($"avatar del {_avatar}"), danger: true);
         Ui.Button(page, "添加", 1304, 52, 70, 32, (_, _) => Send($"avatar add {_avatar}"), accent: true);
 
         // 技能
         var chips = new List<System.Windows.Controls.Primitives.ToggleButton>();
         // As on the item page, each X is shifted left by 60 when placed.
-        foreach (var (name, x, w) in new[] { ("普通攻击", 229, 84), ("E技能", 313, 64), ("Q技能", 377, 67), ("全部", 444, 56) })
+        foreach (var (name, key, x, w) in new[] { ("普通攻击", "normal", 229, 84), ("E技能", "e", 313, 64), ("Q技能", "q", 377, 67), ("全部", "all", 444, 56) })
         {
             var chip = new System.Windows.Controls.Primitives.ToggleButton
             {
-                Content = name, Width = w, Height = 40, FontSize = 13, Style = Ui.ChipStyle()
+                Content = name, Width = w, Height = 40, FontSize = 13, Style = Ui.ChipStyle(), IsChecked = key == _skill
             };
             MaterialDesignThemes.Wpf.ButtonAssist.SetCornerRadius(chip, new System.Windows.CornerRadius(20));
-            // Clicking a chip makes it the only checked one, including when it is clicked again.
-            chip.Click += (_, _) => { foreach (var c in chips) c.IsChecked = c == chip; };
+            // Clicking a chip makes it the only checked one, including when it is clicked again, and
+            // picks the skill that 设置 sends.
+            chip.Click += (_, _) => { foreach (var c in chips) c.IsChecked = c == chip; _skill = key; };
             chips.Add(chip);
             Canvas.SetLeft(chip, x - 60); Canvas.SetTop(chip, 78);
             page.Children.Add(chip);
@@ -49,7 +54,7 @@ public sealed class AvatarPage : UserControl
         var skill = Ui.Slider(page, 229, 164, 350, 24, 1, 15, 10);
         Ui.Label(page, "等级 :", 176, 167, 14);
         // Commands that name the avatar go through Send, which refuses to run without a selection.
-        Ui.Button(page, "设置", 1304, 139, 70, 32, (_, _) => Send($"skill {_avatar} {(int)skill.Value}"));
+        Ui.Button(page, "设置", 1304, 139, 70, 32, (_, _) => Send($"skill {_avatar} {_skill} {(int)skill.Value}"));
 
         // 基础属性
         var adventure = Ui.Slider(page, 219, 232, 400, 24, 1, 60, 60);

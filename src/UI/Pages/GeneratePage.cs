@@ -20,7 +20,7 @@ public sealed class GeneratePage : UserControl
         // Only the first 300 results of an empty search are listed. Each label begins with the
         // numeric ID and a space.
         var mon = Ui.Combo(root, 239, 55, 330, 32, ctx.Data.Monster.Search("", 300).Select(e => (object)e.Label), "怪物ID");
-        Ui.Slider(root, 199, 108, 400, 24, 1, 100, 90);
+        var lvl = Ui.Slider(root, 199, 108, 400, 24, 1, 100, 90);
         var cnt = Ui.Slider(root, 199, 158, 400, 24, 1, 100, 1);
         Ui.Label(root, "等级 :", 151, 103, 14);
         Ui.Label(root, "数量 :", 151, 153, 14);
@@ -28,9 +28,9 @@ public sealed class GeneratePage : UserControl
         {
             // A click does nothing until a list entry is selected.
             if (mon.SelectedItem is not string s) return;
-            // The ID is the label text before the first space, and the slider value is truncated.
-            // For example, label "2001 x" with the slider at 3.7 sends "monster 2001 3".
-            ctx.Exec($"monster {s.Split(' ')[0]} {(int)cnt.Value}");
+            // The ID is the label text before the first space, then the count and the level. For
+            // example, label "2001 x" with count 3 and level 90 sends "monster 2001 3 90".
+            ctx.Exec($"monster {s.Split(' ')[0]} {(int)cnt.Value} {(int)lvl.Value}");
         }, isPrimary: true);
         Ui.Button(root, "杀死", 1279, 102, 70, 32, (_, _) => ctx.Exec("kill monster all"), secondary: true);
 

@@ -23,14 +23,18 @@ public sealed class ItemPage : UserControl
         Ui.Label(page, "物品", 99, 86, 20, bold: true);
 
         Ui.Combo(page, 169, 55, 120, 32, ctx.Data.Item.Categories.Cast<object>());
-        var picker = Ui.Combo(page, 299, 55, 320, 32, ctx.Data.Item.Search("", 300).Select(e => (object)e.Label), editableHint: "物品ID");
+        // Nothing is preselected, so what the picker shows always matches _itemId.
+        var picker = Ui.Combo(page, 299, 55, 320, 32, ctx.Data.Item.Search("", 300).Select(e => (object)e.Label), hint: "物品ID", selected: -1);
         picker.IsEditable = true;
         picker.SelectionChanged += (_, _) =>
         {
             // Labels start with the ID followed by a space, so the first token is the ID. Commands
-            // read _itemId, which only this handler sets.
+            // read _itemId, which this handler and the picker's typed text set.
             if (picker.SelectedItem is string s && s.Length > 0) { _itemId = s.Split(' ')[0]; _id.Text = _itemId; }
         };
+        // A typed ID is read the same way, so items beyond the 300 listed can be used.
+        picker.AddHandler(System.Windows.Controls.Primitives.TextBoxBase.TextChangedEvent,
+            new TextChangedEventHandler((_, _) => _itemId = picker.Text.Trim().Split(' ')[0]));
         _id = Ui.Field(page, 663, 55, 50, 28, "ID", "1");
         _qty = Ui.Field(page, 540, 100, 0, 0, null, "");
         // The field is taken off the canvas again so that only the TextBox created next is shown

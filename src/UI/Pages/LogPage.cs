@@ -18,8 +18,7 @@ public sealed class LogPage : UserControl
 
     public void Append(string line)
     {
-        // The appended newline keeps each entry on its own line. Background work logs too, and only
-        // the box's own thread may touch it.
-        _box.Dispatcher.Invoke(() => _box.AppendText(line + Environment.NewLine));
+        // The appended newline keeps each entry on its own line.
+        _box.AppendText(line + Environment.NewLine);
     }
 }

@@ -21,13 +21,16 @@ public sealed class WeaponPage : UserControl
         Ui.Label(page, "武器", 99, 137, 20, bold: true);
 
         Ui.Combo(page, 169, 57, 80, 32, ctx.Data.Weapon.Categories.Cast<object>());
-        var picker = Ui.Combo(page, 269, 57, 300, 32, ctx.Data.Weapon.Search("", 300).Select(e => (object)e.Label), editableHint: "武器ID");
+        // Nothing is preselected, so what the picker shows always matches _weaponId.
+        var picker = Ui.Combo(page, 269, 57, 300, 32, ctx.Data.Weapon.Search("", 300).Select(e => (object)e.Label), hint: "武器ID", selected: -1);
         picker.SelectionChanged += (_, _) =>
         {
             // An empty label splits to "", so Send's empty check still blocks it.
             if (picker.SelectedItem is string s) { _weaponId = s.Split(' ')[0]; _id.Text = _weaponId; }
         };
         _id = Ui.Field(page, 590, 57, 90, 28, "ID", "");
+        // The picker fills this box, and an ID typed into it is used the same way.
+        _id.TextChanged += (_, _) => _weaponId = _id.Text.Trim();
 
         // 属性
         var lvl = Ui.Slider(page, 243, 98, 290, 24, 1, 90, 90);
