@@ -101,12 +101,8 @@ public static class Ui
     }
 
     public static Button Button(Canvas canvas, string text, double x, double y, double w, double h,
-        RoutedEventHandler onClick, bool isPrimary = false, bool danger = false, bool flat = false,
-        bool accent = false, bool secondary = false)
+        RoutedEventHandler onClick, bool isPrimary = false, bool danger = false, bool flat = false)
     {
-        // Accent buttons are a page's main add action and secondary ones kill, clear or delete.
-        isPrimary |= accent;
-        danger |= secondary;
         // Style is picked with flat taking precedence, but colours with primary first, so flat
         // plus primary gets the flat style with primary colours.
         var style = flat

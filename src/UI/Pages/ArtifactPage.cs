@@ -59,6 +59,6 @@ public sealed class ArtifactPage : UserControl
                 var r = await ctx.Muip.AddArtifactAsync(ctx.Config.Uid, a.Split(' ')[0], lv, m.Split(' ')[0], subs);
                 ctx.Log($"添加圣遗物 {a.Split(' ')[0]} → {MuipClient.Describe(r)}");
             });
-        }, accent: true);
+        }, isPrimary: true);
     }
 }

@@ -32,7 +32,7 @@ public sealed class AvatarPage : UserControl
         // The picker fills this box, and an ID typed into it is used the same way.
         _id.TextChanged += (_, _) => _avatar = _id.Text.Trim();
         Ui.Button(page, "删除", 1214, 52, 70, 32, (_, _) => Send($"avatar del {_avatar}"), danger: true);
-        Ui.Button(page, "添加", 1304, 52, 70, 32, (_, _) => Send($"avatar add {_avatar}"), accent: true);
+        Ui.Button(page, "添加", 1304, 52, 70, 32, (_, _) => Send($"avatar add {_avatar}"), isPrimary: true);
 
         // 技能
         var chips = new List<System.Windows.Controls.Primitives.ToggleButton>();

@@ -32,7 +32,7 @@ public sealed class GeneratePage : UserControl
             // example, label "2001 x" with count 3 and level 90 sends "monster 2001 3 90".
             ctx.Exec($"monster {s.Split(' ')[0]} {(int)cnt.Value} {(int)lvl.Value}");
         }, isPrimary: true);
-        Ui.Button(root, "杀死", 1279, 102, 70, 32, (_, _) => ctx.Exec("kill monster all"), secondary: true);
+        Ui.Button(root, "杀死", 1279, 102, 70, 32, (_, _) => ctx.Exec("kill monster all"), danger: true);
 
         Ui.Label(root, "✦", 96, 233, 20, false, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(128, 185, 238)));
         Ui.Label(root, "实体", 94, 261, 20, bold: true);

@@ -49,7 +49,7 @@ public sealed class ItemPage : UserControl
         Ui.Button(page, "删除", 564, 100, 70, 32, (_, _) => Act("item clear"));
         Ui.Button(page, "减少", 654, 100, 70, 32, (_, _) => Act("item sub"));
         Ui.Button(page, "掉落", 744, 100, 70, 32, (_, _) => Act("trifle"));
-        Ui.Button(page, "添加", 834, 100, 70, 32, (_, _) => Act("item add"), accent: true);
+        Ui.Button(page, "添加", 834, 100, 70, 32, (_, _) => Act("item add"), isPrimary: true);
 
         // 货币
         Ui.Label(page, "货币", 127, 167, 15, bold: true);
@@ -81,7 +81,7 @@ public sealed class ItemPage : UserControl
         }
         _coinQty = Ui.Field(page, 804, 167, 80, 30, "数量", "1");
         Ui.Button(page, "减少", 1224, 164, 70, 32, (_, _) => Coin(-1));
-        Ui.Button(page, "添加", 1304, 164, 70, 32, (_, _) => Coin(1), accent: true);
+        Ui.Button(page, "添加", 1304, 164, 70, 32, (_, _) => Coin(1), isPrimary: true);
 
         // 两个批量删除
         Ui.Button(page, "删除所有圣遗物", 78, 216, 130, 40, (_, _) =>

@@ -31,12 +31,12 @@ public sealed class MiscPage : UserControl
         Ui.Label(root, "周本", 119, 297, 14);
         (string N, double L, double T, string Id)[] rows = { ("风魔龙", 554, 74, "29010101"), ("公子", 638, 60, "29030101"), ("若陀龙王", 708, 88, "29040101"), ("女士", 806, 60, "29050101"), ("雷电将军", 876, 88, "29060101"), ("散兵", 974, 60, "29070101") };
         foreach (var (n, l, t, id) in rows) Ui.Button(root, n, l, 300, t, 32, (_, _) => ctx.Exec($"monster {id} 1"));
-        Ui.Button(root, "清除口袋锚点", 78, 352, 116, 40, (_, _) => ctx.Exec("clear anchor"), secondary: true);
+        Ui.Button(root, "清除口袋锚点", 78, 352, 116, 40, (_, _) => ctx.Exec("clear anchor"), danger: true);
         // The online count is awaited inside RunBackground and written to the log, not shown in a
         // toast.
         Ui.Button(root, "查询在线人数", 204, 352, 116, 40, (_, _) => ctx.RunBackground(async () => { var n = await ctx.Muip.OnlineCountAsync(); ctx.Log($"当前在线人数：{n}"); }));
         Ui.Button(root, "解锁全部功能", 330, 352, 116, 40, (_, _) => ctx.Exec("openstate all 1"));
-        Ui.Button(root, "清除账号数据", 456, 352, 116, 40, (_, _) => ctx.Exec("clear all"), secondary: true);
-        Ui.Button(root, "清除账号任务进度", 582, 352, 144, 40, (_, _) => ctx.Exec("clear quest"), secondary: true);
+        Ui.Button(root, "清除账号数据", 456, 352, 116, 40, (_, _) => ctx.Exec("clear all"), danger: true);
+        Ui.Button(root, "清除账号任务进度", 582, 352, 144, 40, (_, _) => ctx.Exec("clear quest"), danger: true);
     }
 }

@@ -24,7 +24,7 @@ public sealed class TemplatePage : UserControl
         // the column headers.
         _grid = new DataGrid { Width = 445, Height = 365, AutoGenerateColumns = true, CanUserAddRows = false, Background = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(57, 57, 57)), RowBackground = System.Windows.Media.Brushes.Transparent, BorderThickness = new Thickness(0), Foreground = Ui.TextBrush, HeadersVisibility = DataGridHeadersVisibility.Column };
                 Canvas.SetLeft(_grid, 239); Canvas.SetTop(_grid, 46); root.Children.Add(_grid);
-        Ui.Button(root, "删除", 83, 453, 78, 32, (_, _) => WithSelected(row => { var rows = Rows(); rows.Remove(row); Show(rows); }), secondary: true);
+        Ui.Button(root, "删除", 83, 453, 78, 32, (_, _) => WithSelected(row => { var rows = Rows(); rows.Remove(row); Show(rows); }), danger: true);
         Ui.Button(root, "新建模板", 166, 453, 106, 32, (_, _) => { _name.Text = ""; _grid.ItemsSource = null; });
         Ui.Button(root, "复制行", 303, 453, 92, 32, (_, _) => WithSelected(row => { var rows = Rows(); rows.Add(new CmdRow { 指令名称 = row.指令名称, 指令 = row.指令 }); Show(rows); }));
         Ui.Button(root, "添加新指令", 405, 453, 120, 32, (_, _) => { var rows = Rows(); rows.Add(new CmdRow { 指令名称 = _name.Text, 指令 = "" }); Show(rows); });
