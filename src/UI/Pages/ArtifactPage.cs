@@ -15,17 +15,17 @@ public sealed class ArtifactPage : UserControl
         Ui.Label(page, "自定义圣遗物", 138, 50, 15, bold: true);
 
         Ui.Label(page, "套装", 98, 96, 14);
-        Ui.Combo(page, 148, 97, 260, 32, ctx.Data.ArtifactCat.Entries.Select(e => (object)e.Label));
+        Ui.Combo(page, 148, 97, 260, 32, ctx.Data.ArtifactCat.Entries.Select(e => e.Label));
         Ui.Label(page, "圣遗物", 754, 96, 14);
         // Only the first 300 entries are offered. The same limit applies to sub-stats below.
-        var art = Ui.Combo(page, 824, 97, 180, 32, ctx.Data.Artifact.Entries.Take(300).Select(e => (object)e.Label));
+        var art = Ui.Combo(page, 824, 97, 180, 32, ctx.Data.Artifact.Entries.Take(300).Select(e => e.Label));
         Ui.Label(page, "圣遗物等级", 754, 142, 14);
         var level = Ui.Field(page, 874, 142, 50, 30, "等级", "20");
 
         Ui.Label(page, "主词条", 98, 142, 14);
-        var main = Ui.Combo(page, 168, 142, 240, 32, ctx.Data.ArtifactMain.Entries.Select(e => (object)e.Label));
+        var main = Ui.Combo(page, 168, 142, 240, 32, ctx.Data.ArtifactMain.Entries.Select(e => e.Label));
         Ui.Label(page, "副词条", 98, 187, 14);
-        var sub = Ui.Combo(page, 168, 188, 160, 32, ctx.Data.ArtifactSub.Entries.Take(300).Select(e => (object)e.Label));
+        var sub = Ui.Combo(page, 168, 188, 160, 32, ctx.Data.ArtifactSub.Entries.Take(300).Select(e => e.Label));
 
         var list = Ui.List(page, 89, 235, 478, 150);
 

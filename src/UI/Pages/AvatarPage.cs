@@ -22,7 +22,7 @@ public sealed class AvatarPage : UserControl
         Ui.Label(page, "角色", 99, 156, 20, bold: true);
 
         // Nothing is preselected, so what the picker shows always matches _avatar.
-        var picker = Ui.Combo(page, 514, 55, 360, 32, ctx.Data.Avatar.Search("", 300).Select(e => (object)e.Label), hint: "角色ID", selected: -1);
+        var picker = Ui.Combo(page, 514, 55, 360, 32, ctx.Data.Avatar.Search("", 300).Select(e => e.Label), hint: "角色ID", selected: -1);
         picker.SelectionChanged += (_, _) =>
         {
             // The ID is the label's first space-separated token.

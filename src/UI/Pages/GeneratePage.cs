@@ -16,10 +16,10 @@ public sealed class GeneratePage : UserControl
         Ui.Card(root, 84, 200, 1302, 110);
         Ui.Label(root, "🐺", 96, 92, 20, false, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(128, 185, 238)));
         Ui.Label(root, "怪物", 94, 124, 20, bold: true);
-        Ui.Combo(root, 149, 55, 80, 32, ctx.Data.Monster.Categories.Cast<object>());
+        Ui.Combo(root, 149, 55, 80, 32, ctx.Data.Monster.Categories);
         // Only the first 300 results of an empty search are listed. Each label begins with the
         // numeric ID and a space.
-        var mon = Ui.Combo(root, 239, 55, 330, 32, ctx.Data.Monster.Search("", 300).Select(e => (object)e.Label), "怪物ID");
+        var mon = Ui.Combo(root, 239, 55, 330, 32, ctx.Data.Monster.Search("", 300).Select(e => e.Label), "怪物ID");
         var lvl = Ui.Slider(root, 199, 108, 400, 24, 1, 100, 90);
         var cnt = Ui.Slider(root, 199, 158, 400, 24, 1, 100, 1);
         Ui.Label(root, "等级 :", 151, 103, 14);
@@ -36,8 +36,8 @@ public sealed class GeneratePage : UserControl
 
         Ui.Label(root, "✦", 96, 233, 20, false, new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(128, 185, 238)));
         Ui.Label(root, "实体", 94, 261, 20, bold: true);
-        Ui.Combo(root, 149, 217, 80, 32, ctx.Data.Gadget.Categories.Cast<object>());
-        var gad = Ui.Combo(root, 239, 217, 475, 32, ctx.Data.Gadget.Search("", 300).Select(e => (object)e.Label), "实体ID");
+        Ui.Combo(root, 149, 217, 80, 32, ctx.Data.Gadget.Categories);
+        var gad = Ui.Combo(root, 239, 217, 475, 32, ctx.Data.Gadget.Search("", 300).Select(e => e.Label), "实体ID");
         var gcnt = Ui.Field(root, 195, 267, 80, 30, "数量", "1");
         Ui.Label(root, "数量 :", 149, 265, 14);
         Ui.Button(root, "生成", 819, 264, 70, 32, (_, _) =>

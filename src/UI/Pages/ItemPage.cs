@@ -22,9 +22,9 @@ public sealed class ItemPage : UserControl
         Ui.Label(page, "✦", 96, 58, 22, color: new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(128, 185, 238)));
         Ui.Label(page, "物品", 99, 86, 20, bold: true);
 
-        Ui.Combo(page, 169, 55, 120, 32, ctx.Data.Item.Categories.Cast<object>());
+        Ui.Combo(page, 169, 55, 120, 32, ctx.Data.Item.Categories);
         // Nothing is preselected, so what the picker shows always matches _itemId.
-        var picker = Ui.Combo(page, 299, 55, 320, 32, ctx.Data.Item.Search("", 300).Select(e => (object)e.Label), hint: "物品ID", selected: -1);
+        var picker = Ui.Combo(page, 299, 55, 320, 32, ctx.Data.Item.Search("", 300).Select(e => e.Label), hint: "物品ID", selected: -1);
         picker.IsEditable = true;
         picker.SelectionChanged += (_, _) =>
         {

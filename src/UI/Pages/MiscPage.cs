@@ -14,7 +14,7 @@ public sealed class MiscPage : UserControl
         Ui.Button(root, "执行", 1304, 52, 70, 32, (_, _) => ctx.Exec(free.Text), isPrimary: true);
         // Only the first 300 dungeons are listed. The command uses the ID before the first space
         // of the label.
-        var dungeon = Ui.Combo(root, 544, 117, 400, 32, ctx.Data.Dungeon.Entries.Take(300).Select(e => (object)e.Label)); Ui.Label(root, "进入副本", 99, 111, 14);
+        var dungeon = Ui.Combo(root, 544, 117, 400, 32, ctx.Data.Dungeon.Entries.Take(300).Select(e => e.Label)); Ui.Label(root, "进入副本", 99, 111, 14);
         Ui.Button(root, "执行", 1304, 114, 70, 32, (_, _) => { if (dungeon.SelectedItem is string s) ctx.Exec("dungeon " + s.Split(' ')[0]); });
         // These words are sent verbatim as the weather argument.
         var weather = Ui.Combo(root, 544, 179, 400, 32, new object[] { "sun", "hot", "heat", "cloud", "rain", "thunder", "storm", "lightning", "snow", "freeze", "frost", "ice", "mist", "fog", "desert" }); Ui.Label(root, "天气", 119, 173, 14);

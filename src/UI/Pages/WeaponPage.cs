@@ -20,9 +20,9 @@ public sealed class WeaponPage : UserControl
         Ui.Label(page, "⚔", 96, 110, 22, color: new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(128, 185, 238)));
         Ui.Label(page, "武器", 99, 137, 20, bold: true);
 
-        Ui.Combo(page, 169, 57, 80, 32, ctx.Data.Weapon.Categories.Cast<object>());
+        Ui.Combo(page, 169, 57, 80, 32, ctx.Data.Weapon.Categories);
         // Nothing is preselected, so what the picker shows always matches _weaponId.
-        var picker = Ui.Combo(page, 269, 57, 300, 32, ctx.Data.Weapon.Search("", 300).Select(e => (object)e.Label), hint: "武器ID", selected: -1);
+        var picker = Ui.Combo(page, 269, 57, 300, 32, ctx.Data.Weapon.Search("", 300).Select(e => e.Label), hint: "武器ID", selected: -1);
         picker.SelectionChanged += (_, _) =>
         {
             // An empty label splits to "", so Send's empty check still blocks it.
