@@ -36,7 +36,7 @@ public sealed class AvatarPage : UserControl
 
         // 技能
         var chips = new List<System.Windows.Controls.Primitives.ToggleButton>();
-        // As on the item page, each X is shifted left by 60 when placed.
+        // As on the item page, each X is shifted left by Ui.OffsetX when placed.
         foreach (var (name, key, x, w) in new[] { ("普通攻击", "normal", 229, 84), ("E技能", "e", 313, 64), ("Q技能", "q", 377, 67), ("全部", "all", 444, 56) })
         {
             var chip = new System.Windows.Controls.Primitives.ToggleButton
@@ -48,7 +48,7 @@ public sealed class AvatarPage : UserControl
             // picks the skill that 设置 sends.
             chip.Click += (_, _) => { foreach (var c in chips) c.IsChecked = c == chip; _skill = key; };
             chips.Add(chip);
-            Canvas.SetLeft(chip, x - 60); Canvas.SetTop(chip, 78);
+            Canvas.SetLeft(chip, x - Ui.OffsetX); Canvas.SetTop(chip, 78);
             page.Children.Add(chip);
         }
         var skill = Ui.Slider(page, 229, 164, 350, 24, 1, 15, 10);

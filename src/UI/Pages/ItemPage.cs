@@ -75,8 +75,8 @@ public sealed class ItemPage : UserControl
                 _coin = key;
             };
             chips.Add(chip);
-            // The X values in the table are shifted left by 60; 摩拉 at 189 lands at 129.
-            Canvas.SetLeft(chip, x - 60); Canvas.SetTop(chip, 128);
+            // The X values in the table are shifted left by Ui.OffsetX; 摩拉 at 189 lands at 129.
+            Canvas.SetLeft(chip, x - Ui.OffsetX); Canvas.SetTop(chip, 128);
             page.Children.Add(chip);
         }
         _coinQty = Ui.Field(page, 804, 167, 80, 30, "数量", "1");
