@@ -36,12 +36,8 @@ public sealed class ItemPage : UserControl
         picker.AddHandler(System.Windows.Controls.Primitives.TextBoxBase.TextChangedEvent,
             new TextChangedEventHandler((_, _) => _itemId = picker.Text.Trim().Split(' ')[0]));
         _id = Ui.Field(page, 663, 55, 50, 28, "ID", "1");
-        _qty = Ui.Field(page, 540, 100, 0, 0, null, "");
-        // The field is taken off the canvas again so that only the TextBox created next is shown
-        // and read as the quantity.
-        page.Children.Remove(_qty);
 
-        // 数量（原在左侧第二行，改到右侧行）
+        // 数量
         _qty = new TextBox { Text = "1", Width = 50, Height = 28, FontSize = 14 };
         Canvas.SetLeft(_qty, 603); Canvas.SetTop(_qty, 23);
         page.Children.Add(_qty);
@@ -88,7 +84,6 @@ public sealed class ItemPage : UserControl
             Confirm("确定要清空所有圣遗物吗？", "item clear relic"), danger: true);
         Ui.Button(page, "删除背包所有物品", 218, 216, 144, 40, (_, _) =>
             Confirm("确定要清空背包所有物品吗？", "item clear"), danger: true);
-        Canvas.SetLeft(page, 0);
     }
 
     void Act(string prefix)
