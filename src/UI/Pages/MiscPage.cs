@@ -29,8 +29,8 @@ public sealed class MiscPage : UserControl
         // system locale.
         Ui.Button(root, "执行", 1304, 238, 70, 32, (_, _) => { if (double.TryParse(x.Text, out var a) && double.TryParse(y.Text, out var b) && double.TryParse(z.Text, out var c)) ctx.Exec($"goto {a} {b} {c}"); else ctx.Toast("坐标有误!"); });
         Ui.Label(root, "周本", 119, 297, 14);
-        (string N, double L, double T, string Id)[] rows = { ("风魔龙", 554, 74, "29010101"), ("公子", 638, 60, "29030101"), ("若陀龙王", 708, 88, "29040101"), ("女士", 806, 60, "29050101"), ("雷电将军", 876, 88, "29060101"), ("散兵", 974, 60, "29070101") };
-        foreach (var (n, l, t, id) in rows) Ui.Button(root, n, l, 300, t, 32, (_, _) => ctx.Exec($"monster {id} 1"));
+        (string Name, double Left, double Width, string Id)[] rows = { ("风魔龙", 554, 74, "29010101"), ("公子", 638, 60, "29030101"), ("若陀龙王", 708, 88, "29040101"), ("女士", 806, 60, "29050101"), ("雷电将军", 876, 88, "29060101"), ("散兵", 974, 60, "29070101") };
+        foreach (var (name, left, width, id) in rows) Ui.Button(root, name, left, 300, width, 32, (_, _) => ctx.Exec($"monster {id} 1"));
         Ui.Button(root, "清除口袋锚点", 78, 352, 116, 40, (_, _) => ctx.Exec("clear anchor"), danger: true);
         // The online count is awaited inside RunBackground and written to the log, not shown in a
         // toast.

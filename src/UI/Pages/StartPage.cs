@@ -13,9 +13,9 @@ public sealed class StartPage : UserControl
         // Each tuple is the label, the vertical position, and the key read from the "快捷启动" config
         // section.
         var rows = new[] { ("游戏", 55, "游戏路径"), ("模组", 117, "模组路径"), ("插件", 179, "插件路径"), ("其它", 241, "其它路径") };
-        foreach (var (icon, y, key) in rows)
+        foreach (var (label, y, key) in rows)
         {
-            Ui.Label(root, icon, 109, y - 6, 14);
+            Ui.Label(root, label, 109, y - 6, 14);
             var path = Ui.Field(root, 179, y, 470, 30, "双击输入框以选择文件", ctx.Config.Get("快捷启动", key, ""));
             path.MouseDoubleClick += (_, _) =>
             {
@@ -54,8 +54,8 @@ public sealed class StartPage : UserControl
         if (!File.Exists(vmrun) || !File.Exists(vmx)) { ctx.Toast("请先配置 vmrun 和 vmx 路径"); return; }
         // Any action other than start or stop takes a snapshot. The vmx path is quoted so spaces
         // survive. For example, stop gives: stop "D:\vm\a.vmx" soft.
-        var verb = action switch { "start" => "start \"" + vmx + "\" nogui", "stop" => "stop \"" + vmx + "\" soft", _ => "snapshot \"" + vmx + "\" clone-snapshot" };
-        Process.Start(new ProcessStartInfo(vmrun, verb) { UseShellExecute = false, CreateNoWindow = true });
+        var arguments = action switch { "start" => "start \"" + vmx + "\" nogui", "stop" => "stop \"" + vmx + "\" soft", _ => "snapshot \"" + vmx + "\" clone-snapshot" };
+        Process.Start(new ProcessStartInfo(vmrun, arguments) { UseShellExecute = false, CreateNoWindow = true });
         // The log line is written right after launch, without waiting for vmrun's result.
         ctx.Log("vmrun " + action + " 已执行");
     }
