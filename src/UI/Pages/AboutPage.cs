@@ -13,7 +13,7 @@ public sealed class AboutPage : UserControl
         var root = Ui.NewCanvas(); Content = root;
         Ui.Label(root, "这是一个适用于 HK4E 5.0 及以下版本的多功能工具", 243, 69, 14);
         Ui.Label(root, "当前版本：v2.0.0 · C# / WPF 复刻", 369, 104, 14);
-        Ui.Label(root, "QQ : 100000000 - example-dev", 243, 133.0, 14);
+        Ui.Label(root, "QQ : 100000000 - example-dev", 243, 133, 14);
         Ui.Label(root, "说明", 124, 275, 15, bold: true);
         Ui.Label(root, "本工具的所有功能均测试正常，若执行失败或无响应等，可参考'日志'中的消息自行解决", 89, 322, 13, false, Ui.DimBrush);
         Ui.Label(root, "没精力做软件健壮性的保障，若出现各种各样奇怪的BUG，可尝试重启软件、删除配置文件、重新下载等操作", 89, 361, 13, false, Ui.DimBrush);
