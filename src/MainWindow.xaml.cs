@@ -60,14 +60,14 @@ public partial class MainWindow : Window
             ("log", "日志", "\uE7C3"), ("about", "关于", "\uE946"),
         };
         foreach (var (key, text, glyph) in items)
-            AddNavItem(key, text, glyph, 0);
+            AddNavItem(key, text, glyph);
         // Settings is added after the loop, so it is always the last entry in the bar.
-        AddNavItem("settings", "设置", "\uE713", 0);
+        AddNavItem("settings", "设置", "\uE713");
         // 底部空白
         NavPanel.Children.Add(new Border { Height = 4 });
     }
 
-    private void AddNavItem(string key, string text, string glyph, double top)
+    private void AddNavItem(string key, string text, string glyph)
     {
         var panel = new StackPanel { Height = 60, Cursor = System.Windows.Input.Cursors.Hand, Background = Brushes.Transparent };
         var icon = new TextBlock { Text = glyph, FontFamily = new FontFamily("Segoe MDL2 Assets"), FontSize = 16, Foreground = new SolidColorBrush(Color.FromRgb(199, 199, 199)), HorizontalAlignment = System.Windows.HorizontalAlignment.Center, Margin = new Thickness(0, 6, 0, 0) };
